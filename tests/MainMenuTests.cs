@@ -40,7 +40,7 @@ public class MainMenuTests {
         Assert.Equal ("", Run ("A"));
         Assert.True (Program.s_Menu.m_Tutorial.gameObject.activeSelf);
 
-        Assert.Matches ("^SHOW GAME\\s+plays lift[123]\\s+$", Run ("Space"));
+        Assert.Matches ("^SHOW GAME\\s+plays lift[123]\\s+$", Run ("Return"));
         Assert.False (Program.s_Menu.IsActive ());
     }
 
