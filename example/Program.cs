@@ -67,8 +67,9 @@ public static class Program {
         string line;
         while ((line = Console.ReadLine ()) != null) {
             RunFrame (line);
-            if (Screens () != shown)
-                Console.WriteLine (shown = Screens ());
+            string screens = Screens ();
+            if (screens != shown)
+                Console.WriteLine (shown = screens);
         }
     }
 }
