@@ -60,11 +60,12 @@ namespace UnityEngine
         internal static void LoadSettings()
         {
             DirectoryInfo project = new DirectoryInfo(System.AppContext.BaseDirectory);
-            while (!File.Exists(Path.Combine(project.FullName, "ProjectSettings", "InputManager.asset")))
+            string path;
+            while (!File.Exists(path = Path.Combine(project.FullName, "ProjectSettings", "InputManager.asset")))
                 project = project.Parent;
 
             YamlStream settings = new YamlStream();
-            using (StreamReader reader = File.OpenText(Path.Combine(project.FullName, "ProjectSettings", "InputManager.asset")))
+            using (StreamReader reader = File.OpenText(path))
                 settings.Load(reader);
 
             YamlMappingNode inputManager = (YamlMappingNode)((YamlMappingNode)settings.Documents[0].RootNode)["InputManager"];
