@@ -279,8 +279,7 @@ public class InpyUnity<TAxis, TAction> : Inpy<TAxis, TAction>
     {
         // The map built here replaces the empty one created by the base constructor, which runs
         // first.
-        InpyUnity<TAxis, TAction> self = this;
-        self.gamepadMap = new System.Collections.Generic.Dictionary<GamepadInputElement, GamepadMapping[]>() {
+        gamepadMap = new System.Collections.Generic.Dictionary<GamepadInputElement, GamepadMapping[]>() {
             {GamepadInputElement.GAMEPAD_BUTTON_L1, new GamepadMapping[]{new Inpy<TAxis, TAction>.GamepadMapping(4)}},
             {GamepadInputElement.GAMEPAD_BUTTON_L2, new GamepadMapping[]
             {
