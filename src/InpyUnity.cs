@@ -280,10 +280,10 @@ public class InpyUnity<TAxis, TAction> : Inpy<TAxis, TAction>
         // The map built here replaces the empty one created by the base constructor, which runs
         // first.
         gamepadMap = new System.Collections.Generic.Dictionary<GamepadInputElement, GamepadMapping[]>() {
-            {GamepadInputElement.GAMEPAD_BUTTON_L1, new GamepadMapping[]{new Inpy<TAxis, TAction>.GamepadMapping(4)}},
+            {GamepadInputElement.GAMEPAD_BUTTON_L1, new GamepadMapping[]{new GamepadMapping(4)}},
             {GamepadInputElement.GAMEPAD_BUTTON_L2, new GamepadMapping[]
             {
-                new Inpy<TAxis, TAction>.GamepadMapping(3, true, true,-1,1)
+                new GamepadMapping(3, true, true,-1,1)
             }
             },
             {GamepadInputElement.GAMEPAD_BUTTON_L3, new GamepadMapping[]{new GamepadMapping(10)}},
@@ -294,7 +294,7 @@ public class InpyUnity<TAxis, TAction> : Inpy<TAxis, TAction>
         {GamepadInputElement.GAMEPAD_BUTTON_R1, new GamepadMapping[]{new GamepadMapping(5)}},
         {GamepadInputElement.GAMEPAD_BUTTON_R2, new GamepadMapping[]
         {
-            new Inpy<TAxis, TAction>.GamepadMapping(4, true, true,-1,1)
+            new GamepadMapping(4, true, true,-1,1)
         }},
 
         {GamepadInputElement.GAMEPAD_BUTTON_R3, new GamepadMapping[]{new GamepadMapping(11)}},
