@@ -352,11 +352,11 @@ public class InpyUnity<TAxis, TAction> : Inpy<TAxis, TAction>
             case BinaryInputEvent.Pressed:
                 // JoystickButton0 through JoystickButton19 are consecutive KeyCode values, so
                 // adding the index selects button N on any joystick.
-                return Input.GetKeyDown((KeyCode)((int)KeyCode.JoystickButton0 + index));
+                return Input.GetKeyDown(KeyCode.JoystickButton0 + index);
             case BinaryInputEvent.Down:
-                return Input.GetKey((KeyCode)((int)KeyCode.JoystickButton0 + index));
+                return Input.GetKey(KeyCode.JoystickButton0 + index);
             case BinaryInputEvent.Released:
-                return Input.GetKeyUp((KeyCode)((int)KeyCode.JoystickButton0 + index));
+                return Input.GetKeyUp(KeyCode.JoystickButton0 + index);
         }
         return false;
     }
