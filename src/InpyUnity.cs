@@ -9,15 +9,15 @@ public partial class Inpy<TAxis, TAction>
     public System.Collections.Generic.Dictionary<TAxis, AxisInput[]> axisMap;
     public System.Collections.Generic.Dictionary<TAction, BinaryInput[]> binaryMap;
 
-    /// <summary>
-    /// Cached per-frame axis readings; entries hold AXIS_UNDEFINED_VALUE until they are first read
-    /// in a frame.
-    /// </summary>
     private float TIME_JUST_RELEASED = -1;
     private float TIME_JUST_PRESSED;
     protected System.Collections.Generic.Dictionary<GamepadInputElement, GamepadMapping[]> gamepadMap;
 
     private System.Collections.Generic.Dictionary<TAction, float> keysPressed;
+    /// <summary>
+    /// Last frame's and this frame's cached axis readings; this frame's hold AXIS_UNDEFINED_VALUE
+    /// until they are first read.
+    /// </summary>
     private float[] previousAxisValues;
     private float[] currentAxisValues;
 
